@@ -2,12 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices; // needed to loadDll
 using System.Windows.Forms;
-using CommonUtil;
-using Recovery;
 using PasswordCenter;
-using ePasswordCenter;
-using CommonUtil.FilePathUtil;
-using Recovery.Collection;
 using AlririoLib;
 using System.Threading;
 

@@ -360,6 +360,8 @@ namespace PasswordCenter
                     this.dialogResult = MESSAGE_DIALOG_RESULT.NO;
 				}
 			}
+            // The same instance may be shown again: a later close must not read this click.
+            bOKYesClick = false;
 		}
 
         protected override void Dispose(bool disposing)
