@@ -33,7 +33,7 @@ namespace PasswordCenter.Tests
 
         private void Type(string box, string text) => this[box].Text = text;
 
-        private string PressOK() => TestSupport.Answering(() => ((Button)this["btn_OK"]).PerformClick());
+        private string PressOK() => TestSupport.Answering(() => Press("btn_OK"));
 
         private void Press(string button) => ((Button)this[button]).PerformClick();
 
