@@ -151,6 +151,10 @@ namespace PasswordCenter
                 catch
                 {
                 }
+                finally
+                {
+                    registryKey.Close();
+                }
             }
         }
         private static Object Deserialize(Byte[] buffer)

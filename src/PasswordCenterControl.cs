@@ -206,9 +206,9 @@ namespace PasswordCenter {
         
         /// <summary>
         /// Returns false when the 774x489 layout, scaled by the OS DPI, is wider than the primary
-        /// monitor or taller than the monitor minus the tray window's height. At 144 DPI the layout
-        /// needs 1161x733, because 489*144/96 = 733.5 truncates. Multiplying before dividing keeps
-        /// that truncation to one step.
+        /// monitor or taller than the monitor minus the height of a tray window docked at the top or
+        /// bottom. At 144 DPI the layout needs 1161x733, because 489*144/96 = 733.5 truncates.
+        /// Multiplying before dividing keeps that truncation to one step.
         /// </summary>
         public bool CheckResolutionSupported(int currentOSDPI){
             //Parameter Initialization
@@ -217,8 +217,8 @@ namespace PasswordCenter {
             hwnd = AlririoLib.eRyImport.FindWindow("Shell_TrayWnd", "");
             //Get window rectangle of hwnd
             AlririoLib.eRyImport.GetWindowRect(hwnd, ref rect);
-            //get windows task bar height
-            int taskbarHeight = (rect.bottom - rect.top); 
+            //get windows task bar height; one docked at the left or right takes none of the screen's height
+            int taskbarHeight = ((rect.right - rect.left) >= (rect.bottom - rect.top)) ? (rect.bottom - rect.top) : 0;
             //obtain system monitor size 
             int screenWidth, screenHeight, setupWidth, setupHeight;
             screenWidth =  SystemInformation.PrimaryMonitorSize.Width;
@@ -288,6 +288,7 @@ namespace PasswordCenter {
                     if (softwareKey.GetValue("PDATA") != null) {
                         retval = true;
                     }
+                    softwareKey.Close();
                 }
                 return retval;
             }
@@ -298,7 +299,8 @@ namespace PasswordCenter {
             Graphics g = e.Graphics;
             // Separator under the title, scaled by DPIRate. At 1.5 it runs from (22,75) to
             // (799,75).
-            g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.FromArgb(190, 190, 190)), new System.Drawing.Point(((int)((15 * DPIRate))), ((int)((50 * DPIRate)))), new System.Drawing.Point(((int)((533 * DPIRate))), ((int)((50 * DPIRate)))));
+            using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(190, 190, 190)))
+                g.DrawLine(pen, new System.Drawing.Point(((int)((15 * DPIRate))), ((int)((50 * DPIRate)))), new System.Drawing.Point(((int)((533 * DPIRate))), ((int)((50 * DPIRate)))));
         }
 
         /// <summary>
@@ -584,15 +586,15 @@ namespace PasswordCenter {
         }
 
         /// <summary>
-        /// Both buttons keep the wider of the two widths. Setting the narrower one raises its own
-        /// SizeChanged, which stops because the widths are then equal.
+        /// Both buttons keep the wider of the two widths: each handler sets both. Setting the
+        /// narrower one raises its own SizeChanged, which stops because the widths are then equal.
         /// </summary>
         private void btn_CreateChangePassword_SizeChanged(object sender, System.EventArgs e) {
-            btn_CreateChangePassword.Width = System.Math.Max(btn_CreateChangePassword.Width, btn_RemovePassword.Width);
+            btn_CreateChangePassword.Width = btn_RemovePassword.Width = System.Math.Max(btn_CreateChangePassword.Width, btn_RemovePassword.Width);
         }
 
         private void btn_RemovePassword_SizeChanged(object sender, System.EventArgs e) {
-            btn_RemovePassword.Width = System.Math.Max(btn_CreateChangePassword.Width, btn_RemovePassword.Width);
+            btn_CreateChangePassword.Width = btn_RemovePassword.Width = System.Math.Max(btn_CreateChangePassword.Width, btn_RemovePassword.Width);
         }
     }
 }

@@ -67,8 +67,8 @@ namespace PasswordCenter
                 if (oPassword != null)
                 {
                     str = Decrypt(oPassword.ToString());
-                    rKey.Close();
                 }
+                rKey.Close();
             }
 
             return str;
@@ -115,8 +115,8 @@ namespace PasswordCenter
                 rKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\OEM\Recovery Management\Framework");
             if (rKey != null)
             {
-                rKey.DeleteValue("PDATA");
-                rKey.DeleteValue("HDATA");
+                rKey.DeleteValue("PDATA", false);
+                rKey.DeleteValue("HDATA", false);
                 rKey.Close();
             }
 

@@ -126,7 +126,8 @@ namespace PasswordCenter
             int currentSizeWidth, currentSizeHeight;
             int resolutionWidth, resolutionHeight;
 
-            taskbar_Y = (rect.bottom - rect.top);  //== 可能自動跳出來導致判斷出錯 ==========
+            // A taskbar docked at the left or right spans the screen's height and takes none of it.
+            taskbar_Y = ((rect.right - rect.left) >= (rect.bottom - rect.top)) ? (rect.bottom - rect.top) : 0;  //== 可能自動跳出來導致判斷出錯 ==========
             System.Drawing.Size screenRes = System.Windows.Forms.SystemInformation.PrimaryMonitorSize;
 
             resolutionWidth = screenRes.Width;
@@ -180,6 +181,9 @@ namespace PasswordCenter
             this.messageBox_Icon.Location = new Point(this.messageBox_Icon.Location.X, this.messageBox_Icon.Location.Y + (nSetRowSize / 2));
             this.btn_OK_Yes.Location = new Point(this.btn_OK_Yes.Location.X, this.btn_OK_Yes.Location.Y + nSetRowSize);
             this.btn_Cancel_No.Location = new Point(this.btn_Cancel_No.Location.X, this.btn_Cancel_No.Location.Y + nSetRowSize);
+            // ShowMessage restores these, so they move with the buttons.
+            m_Location_OK_Yes = btn_OK_Yes.Location;
+            m_Location_Cancel_No = btn_Cancel_No.Location;
         }
 
         public AlririoLib.ENUM.MESSAGE_DIALOG_RESULT ShowMessage(string message, string caption, System.Drawing.Point stringPosition, AlririoLib.ENUM.MESSAGEBOX_ICON iconType, AlririoLib.ENUM.MESSAGEBOX_BUTTON messageBoxBtn)
@@ -315,7 +319,7 @@ namespace PasswordCenter
             m_brandFn = brandFn;
 
             // These are saved after InitializeComponent, so they are the laid-out positions that
-            // ShowMessage restores.
+            // ShowMessage restores. InitMessageBoxSize saves them again after moving the buttons.
             m_Location_OK_Yes = btn_OK_Yes.Location;
             m_Location_Cancel_No = btn_Cancel_No.Location;
 

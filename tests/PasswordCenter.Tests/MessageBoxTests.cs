@@ -47,6 +47,9 @@ namespace PasswordCenter.Tests
             {
                 Assert.Equal(plain.Height + 60, fourRows.Height);
                 Assert.Equal(plain.Controls["btn_OK_Yes"].Top + 60, fourRows.Controls["btn_OK_Yes"].Top);
+                // Two buttons keep their place below the taller label when shown.
+                TestSupport.Answering(() => fourRows.ShowMessage("Proceed?", "Caption", MESSAGEBOX_ICON.I, MESSAGEBOX_BUTTON.OK_Cancel));
+                Assert.Equal(plain.Controls["btn_OK_Yes"].Top + 60, fourRows.Controls["btn_OK_Yes"].Top);
             }
         }
     }

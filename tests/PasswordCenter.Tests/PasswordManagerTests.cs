@@ -51,6 +51,8 @@ namespace PasswordCenter.Tests
             Assert.False(PasswordHintExists(Target.PASSWORD));
             Assert.False(PasswordHintExists(Target.HINT));
             Assert.False(IsPasswordCorrect(""));
+            // Removing from an empty store is no error.
+            RemovePassword();
         }
     }
 }
