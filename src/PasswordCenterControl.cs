@@ -32,7 +32,7 @@ namespace PasswordCenter {
         private bool bRemovingPassword;
         private bool m_bShowHint;
         private eRYMessageBox messageBox;
-        private string m_szTileText;
+        private string m_szTitleText;
         private CBrandBase m_brandFn;
         private float DPIRate = 1F;
         private static int nMAX_HINT_LENGTH = 32;
@@ -256,7 +256,7 @@ namespace PasswordCenter {
            
             // Captured after the title is set. It is restored whenever the panel returns to its
             // summary view.
-            m_szTileText = lbl_Title.Text;
+            m_szTitleText = lbl_Title.Text;
 
             // Fonts scale by fOS_DPIRateValue, which is separate from the DPIRate used for
             // painting.
@@ -307,16 +307,16 @@ namespace PasswordCenter {
         /// Does not touch lbl_1st, textBox_4th, lbl_4th or btn_RemovePassword; callers set those
         /// for each mode. The Create/Change button is always shown opposite to the entry fields.
         /// </summary>
-        private void SetComponentVisibility(bool bVisiable) {
-            textBox_1st.Visible = bVisiable;
-            textBox_2nd.Visible = bVisiable;
-            textBox_3rd.Visible = bVisiable;
-            lbl_2nd.Visible = bVisiable;
-            lbl_3rd.Visible = bVisiable;
-            btn_OK.Visible = bVisiable;
-            btn_Cancel.Visible = bVisiable;
-            lbl_PasswordLength.Visible = bVisiable;
-            btn_CreateChangePassword.Visible = !bVisiable;
+        private void SetComponentVisibility(bool bVisible) {
+            textBox_1st.Visible = bVisible;
+            textBox_2nd.Visible = bVisible;
+            textBox_3rd.Visible = bVisible;
+            lbl_2nd.Visible = bVisible;
+            lbl_3rd.Visible = bVisible;
+            btn_OK.Visible = bVisible;
+            btn_Cancel.Visible = bVisible;
+            lbl_PasswordLength.Visible = bVisible;
+            btn_CreateChangePassword.Visible = !bVisible;
         }
 
         private void SetTextForMUI() {
@@ -341,31 +341,31 @@ namespace PasswordCenter {
         /// as it is.
         /// </summary>
         private void ShowPasswordCreatingResult(PasswordManager.OpResult opResult) {
-            string continueLogOnCaption;
+            string resultCaption;
             if (bPasswordExisted) {
-                continueLogOnCaption = MyTextResource.ChangePassword;
+                resultCaption = MyTextResource.ChangePassword;
             } else {
-                continueLogOnCaption = MyTextResource.CreatePassword;
+                resultCaption = MyTextResource.CreatePassword;
             }
             switch (opResult) {
                 case PasswordManager.OpResult.PASSWORD_INCONSISTENCY:
-                    messageBox.ShowMessage(MyTextResource.PasswordNotMatch, continueLogOnCaption, MESSAGEBOX_ICON.MB_ICONEXCLAMATION, MESSAGEBOX_BUTTON.MB_OK);
+                    messageBox.ShowMessage(MyTextResource.PasswordNotMatch, resultCaption, MESSAGEBOX_ICON.MB_ICONEXCLAMATION, MESSAGEBOX_BUTTON.MB_OK);
                     textBox_1st.Focus();
                     return;
                 case PasswordManager.OpResult.INVALID_CHARACTER:
-                    messageBox.ShowMessage(MyTextResource.InvalidCharacter + "\n" + MyTextResource.ValidCharacterFormat, continueLogOnCaption, MESSAGEBOX_ICON.MB_ICONEXCLAMATION, MESSAGEBOX_BUTTON.MB_OK);
+                    messageBox.ShowMessage(MyTextResource.InvalidCharacter + "\n" + MyTextResource.ValidCharacterFormat, resultCaption, MESSAGEBOX_ICON.MB_ICONEXCLAMATION, MESSAGEBOX_BUTTON.MB_OK);
                     textBox_1st.Focus();
                     return;
                 default:
                     if (opResult == PasswordManager.OpResult.OK) {
                         if (bPasswordExisted) {
-                            messageBox.ShowMessage(MyTextResource.PasswordChanged, continueLogOnCaption, MESSAGEBOX_ICON.MB_ICONINFORMATION, MESSAGEBOX_BUTTON.MB_OK);
+                            messageBox.ShowMessage(MyTextResource.PasswordChanged, resultCaption, MESSAGEBOX_ICON.MB_ICONINFORMATION, MESSAGEBOX_BUTTON.MB_OK);
                         } else {
-                            messageBox.ShowMessage(MyTextResource.PasswordCreated, continueLogOnCaption, MESSAGEBOX_ICON.MB_ICONINFORMATION, MESSAGEBOX_BUTTON.MB_OK);
+                            messageBox.ShowMessage(MyTextResource.PasswordCreated, resultCaption, MESSAGEBOX_ICON.MB_ICONINFORMATION, MESSAGEBOX_BUTTON.MB_OK);
                         }
                         SetComponentVisibility(false);
                         lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Enabled));
-                        lbl_Title.Text = m_szTileText;
+                        lbl_Title.Text = m_szTitleText;
                         btn_CreateChangePassword.Text = MyTextResource.ChangePassword;
                         btn_RemovePassword.Visible = true;
                         // After a successful create, the next OK click goes down the change or
@@ -530,7 +530,7 @@ namespace PasswordCenter {
                     bRemovingPassword = false;
                 }
                 SetComponentVisibility(false);
-                lbl_Title.Text = m_szTileText;
+                lbl_Title.Text = m_szTitleText;
                 lbl_4th.Visible = false;
                 textBox_4th.Visible = false;
             }
@@ -549,14 +549,14 @@ namespace PasswordCenter {
             if (!bPasswordExisted) {
                 SetComponentVisibility(false);
                 lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Disabled));
-                lbl_Title.Text = m_szTileText;
+                lbl_Title.Text = m_szTitleText;
                 btn_CreateChangePassword.Text = MyTextResource.CreatePassword;
                 btn_RemovePassword.Visible = false;
                 lbl_4th.Visible = false;
             } else {
                 SetComponentVisibility(false);
                 lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Enabled));
-                lbl_Title.Text = m_szTileText;
+                lbl_Title.Text = m_szTitleText;
                 btn_CreateChangePassword.Text = MyTextResource.ChangePassword;
                 btn_RemovePassword.Visible = true;
                 lbl_4th.Visible = false;

@@ -47,18 +47,18 @@ namespace PasswordCenter
         /// <summary>
         /// Same check as isPasswordCenterRunning, for the change-password event.
         /// </summary>
-        public static bool isChangePasswordRunning(ref EventWaitHandle mutex)
+        public static bool isChangePasswordRunning(ref EventWaitHandle evtWaitHandle)
         {
             bool isRunning = false;
             try
             {
-                mutex = EventWaitHandle.OpenExisting(changePasswordMutexName);
+                evtWaitHandle = EventWaitHandle.OpenExisting(changePasswordMutexName);
                 isRunning = true;
-                mutex.Set();
+                evtWaitHandle.Set();
             }
             catch (System.Threading.WaitHandleCannotBeOpenedException)
             {
-                mutex = new System.Threading.EventWaitHandle(false, System.Threading.EventResetMode.AutoReset, changePasswordMutexName);
+                evtWaitHandle = new System.Threading.EventWaitHandle(false, System.Threading.EventResetMode.AutoReset, changePasswordMutexName);
             }
             return isRunning;
         }

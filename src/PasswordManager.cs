@@ -74,7 +74,7 @@ namespace PasswordCenter
             return str;
         }
 
-        private static bool IsInvalidPasswordString(string password)
+        private static bool IsValidPasswordString(string password)
         {
             IEnumerator ie = password.GetEnumerator();
             Regex reg = new Regex("[0-9A-Z\\.;,=/\\-\\\\\\[\\]]", RegexOptions.IgnoreCase);
@@ -127,7 +127,7 @@ namespace PasswordCenter
             if (newPassword.Length < 4 || newPassword.Length > 12)
                 return OpResult.INVALID_LENGTH;
 
-            if (!IsInvalidPasswordString(newPassword))
+            if (!IsValidPasswordString(newPassword))
                 return OpResult.INVALID_CHARACTER;
 
             if (!newPassword.Equals(confirmPassword))
@@ -147,7 +147,7 @@ namespace PasswordCenter
             if (newPassword.Length < 4 || newPassword.Length > 12)
                 return OpResult.INVALID_LENGTH;
 
-            if (!IsInvalidPasswordString(newPassword))
+            if (!IsValidPasswordString(newPassword))
                 return OpResult.INVALID_CHARACTER;
 
             if (!newPassword.Equals(confirmPassword))

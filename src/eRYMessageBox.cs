@@ -15,7 +15,7 @@ namespace PasswordCenter
     {
         public AlririoLib.ENUM.MESSAGE_DIALOG_RESULT dialogResult;
         private AlririoLib.Brand_Class.CBrandBase m_brandFn;
-        private AlririoLib.ENUM.MESSAGEBOX_BUTTON m_MesageBoxBtn;
+        private AlririoLib.ENUM.MESSAGEBOX_BUTTON m_MessageBoxBtn;
         private Point m_Location_OK_Yes;
         private Point m_Location_Cancel_No;
         private bool bOKYesClick;
@@ -191,7 +191,7 @@ namespace PasswordCenter
             this.lbl_Message.Text = message;
             this.Text = caption;
             this.lbl_Message.Location = stringPosition;
-            this.m_MesageBoxBtn = messageBoxBtn;
+            this.m_MessageBoxBtn = messageBoxBtn;
 
             switch (messageBoxBtn)
             {
@@ -238,7 +238,7 @@ namespace PasswordCenter
         {
             this.lbl_Message.Text = message;
             this.Text = caption;
-            this.m_MesageBoxBtn = messageBoxBtn;
+            this.m_MessageBoxBtn = messageBoxBtn;
 
             switch (messageBoxBtn)
             {
@@ -277,7 +277,7 @@ namespace PasswordCenter
         {
             bOKYesClick = true;
             // Only OK_Cancel yields OK. The OK-only and Yes_No modes both yield YES.
-            if (this.m_MesageBoxBtn == MESSAGEBOX_BUTTON.OK_Cancel)
+            if (this.m_MessageBoxBtn == MESSAGEBOX_BUTTON.OK_Cancel)
             {
                 this.dialogResult = MESSAGE_DIALOG_RESULT.OK;
             }
@@ -293,7 +293,7 @@ namespace PasswordCenter
         private void btn_Cancel_No_Click(object sender, EventArgs e)
         {
             bOKYesClick = false;
-            if (this.m_MesageBoxBtn == MESSAGEBOX_BUTTON.OK_Cancel)
+            if (this.m_MessageBoxBtn == MESSAGEBOX_BUTTON.OK_Cancel)
             {
                 this.dialogResult = MESSAGE_DIALOG_RESULT.CANCEL;
             }
@@ -355,7 +355,7 @@ namespace PasswordCenter
             // OK_Cancel and NO otherwise. This covers the title bar X, Alt+F4 and Cancel/No.
             if(!bOKYesClick)
             {
-                if (m_MesageBoxBtn == MESSAGEBOX_BUTTON.OK_Cancel)
+                if (m_MessageBoxBtn == MESSAGEBOX_BUTTON.OK_Cancel)
                 {
                     this.dialogResult = MESSAGE_DIALOG_RESULT.CANCEL;
                 }
