@@ -31,10 +31,8 @@ namespace PasswordCenter
             {
                 if (!this.IsX64System())
                 {
-                    string x = szSendString;
-
                     eRyImport.COPYDATASTRUCT_WIN32 data = new eRyImport.COPYDATASTRUCT_WIN32();
-                    byte[] buffer = Serialize(x);
+                    byte[] buffer = Serialize(szSendString);
 
                     pinnedUnsafeRef = GCHandle.Alloc(buffer, GCHandleType.Pinned);
                     data.dwData = 0;
@@ -53,10 +51,8 @@ namespace PasswordCenter
                 }
                 else
                 {
-                    string x = szSendString;
-
                     eRyImport.COPYDATASTRUCT_X64 data = new eRyImport.COPYDATASTRUCT_X64();
-                    byte[] buffer = Serialize(x);
+                    byte[] buffer = Serialize(szSendString);
 
                     pinnedUnsafeRef = GCHandle.Alloc(buffer, GCHandleType.Pinned);
                     data.dwData = 0;
@@ -209,7 +205,7 @@ namespace PasswordCenter
                 FileInfo[] fis = di.GetFiles();
                 foreach (FileInfo fi in fis)
                 {
-                    allSize += Convert.ToInt64((fi.Length));
+                    allSize += fi.Length;
                 }
 
                 string[] strDirs = Directory.GetDirectories(szFolderPath);

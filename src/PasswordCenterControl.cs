@@ -39,7 +39,7 @@ namespace PasswordCenter {
         private static int nMAX_PASSWORD_LENGTH = 12;
         
         protected override void Dispose(bool disposing) {
-            if ((disposing && (components != null))) {
+            if (disposing && (components != null)) {
                 components.Dispose();
             }
             base.Dispose(disposing);
@@ -187,7 +187,7 @@ namespace PasswordCenter {
         
         public PasswordCenterControl(CBrandBase brandFn) {
             System.Drawing.Graphics gr = this.CreateGraphics();
-            brandFn.OS_DPIValue = ((int)(gr.DpiX));
+            brandFn.OS_DPIValue = (int)gr.DpiX;
             bool appDPI = CheckResolutionSupported(brandFn.OS_DPIValue);
             // AutoScaleMode is set both before and after InitializeComponent because
             // InitializeComponent itself sets Dpi. The second assignment is the one that sticks,
@@ -200,7 +200,7 @@ namespace PasswordCenter {
             messageBox = new eRYMessageBox(brandFn);
             // Stays disabled until the TextChanged length check passes.
             btn_OK.Enabled = false;
-            m_brandFn = (brandFn);
+            m_brandFn = brandFn;
             SetUIStyle();
         }
         
@@ -249,7 +249,7 @@ namespace PasswordCenter {
             // ReadPasswordHint, not from IsPasswordExisted.
             bPasswordExisted = (PasswordManager.ReadPasswordHint(PasswordManager.Target.PASSWORD) != "");
             if (bPasswordExisted) {
-                lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Enabled));
+                lbl_1st.Text = MyTextResource.PasswordProtection + ": " + MyTextResource.Enabled;
                 btn_CreateChangePassword.Text = MyTextResource.ChangePassword;
                 btn_RemovePassword.Visible = true;
             }
@@ -300,7 +300,7 @@ namespace PasswordCenter {
             // Separator under the title, scaled by DPIRate. At 1.5 it runs from (22,75) to
             // (799,75).
             using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(190, 190, 190)))
-                g.DrawLine(pen, new System.Drawing.Point(((int)((15 * DPIRate))), ((int)((50 * DPIRate)))), new System.Drawing.Point(((int)((533 * DPIRate))), ((int)((50 * DPIRate)))));
+                g.DrawLine(pen, new System.Drawing.Point((int)(15 * DPIRate), (int)(50 * DPIRate)), new System.Drawing.Point((int)(533 * DPIRate), (int)(50 * DPIRate)));
         }
 
         /// <summary>
@@ -364,7 +364,7 @@ namespace PasswordCenter {
                             messageBox.ShowMessage(MyTextResource.PasswordCreated, resultCaption, MESSAGEBOX_ICON.MB_ICONINFORMATION, MESSAGEBOX_BUTTON.MB_OK);
                         }
                         SetComponentVisibility(false);
-                        lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Enabled));
+                        lbl_1st.Text = MyTextResource.PasswordProtection + ": " + MyTextResource.Enabled;
                         lbl_Title.Text = m_szTitleText;
                         btn_CreateChangePassword.Text = MyTextResource.ChangePassword;
                         btn_RemovePassword.Visible = true;
@@ -401,7 +401,7 @@ namespace PasswordCenter {
                 // The length note follows lbl_2nd, which has just moved.
                 lbl_PasswordLength.Location = new Point(lbl_PasswordLength.Location.X, lbl_2nd.Location.Y);
                 lbl_Hint.Visible = true;
-                lbl_Hint.Text = (MyTextResource.PasswordHint + (" : " + PasswordManager.ReadPasswordHint(PasswordManager.Target.HINT)));
+                lbl_Hint.Text = MyTextResource.PasswordHint + " : " + PasswordManager.ReadPasswordHint(PasswordManager.Target.HINT);
             }
             else {
                 lbl_2nd.Location = new Point(lbl_2nd.Location.X, lbl_2nd.Location.Y - lbl_Hint.Size.Height * imove);
@@ -430,7 +430,7 @@ namespace PasswordCenter {
                 // null char and its limit is the hint length. In change mode the same box is the
                 // masked confirm field, which is why MaxLength and PasswordChar are switched on
                 // every entry.
-                textBox_3rd.PasswordChar = new char();
+                textBox_3rd.PasswordChar = '\0';
                 textBox_3rd.MaxLength = nMAX_HINT_LENGTH;
                 lbl_PasswordLength.Location = new Point(lbl_PasswordLength.Location.X, lbl_1st.Location.Y);
                 return;
@@ -513,13 +513,13 @@ namespace PasswordCenter {
                         // Only the first row is visible when removing, so the hint label is shown
                         // without shifting any rows.
                         lbl_Hint.Visible = true;
-                        lbl_Hint.Text = (MyTextResource.PasswordHint + (" : " + PasswordManager.ReadPasswordHint(PasswordManager.Target.HINT)));
+                        lbl_Hint.Text = MyTextResource.PasswordHint + " : " + PasswordManager.ReadPasswordHint(PasswordManager.Target.HINT);
                         textBox_1st.Focus();
                         ClearTextBoxValue();
                         return;
                     }
                     messageBox.ShowMessage(MyTextResource.PasswordRemoved, MyTextResource.PasswordRemovedCaption, MESSAGEBOX_ICON.MB_ICONINFORMATION, MESSAGEBOX_BUTTON.MB_OK);
-                    lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Disabled));
+                    lbl_1st.Text = MyTextResource.PasswordProtection + ": " + MyTextResource.Disabled;
                     btn_CreateChangePassword.Text = MyTextResource.CreatePassword;
                     btn_RemovePassword.Visible = false;
                     PasswordManager.RemovePassword();
@@ -548,14 +548,14 @@ namespace PasswordCenter {
             bRemovingPassword = false;
             if (!bPasswordExisted) {
                 SetComponentVisibility(false);
-                lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Disabled));
+                lbl_1st.Text = MyTextResource.PasswordProtection + ": " + MyTextResource.Disabled;
                 lbl_Title.Text = m_szTitleText;
                 btn_CreateChangePassword.Text = MyTextResource.CreatePassword;
                 btn_RemovePassword.Visible = false;
                 lbl_4th.Visible = false;
             } else {
                 SetComponentVisibility(false);
-                lbl_1st.Text = (MyTextResource.PasswordProtection + (": " + MyTextResource.Enabled));
+                lbl_1st.Text = MyTextResource.PasswordProtection + ": " + MyTextResource.Enabled;
                 lbl_Title.Text = m_szTitleText;
                 btn_CreateChangePassword.Text = MyTextResource.ChangePassword;
                 btn_RemovePassword.Visible = true;
@@ -578,10 +578,10 @@ namespace PasswordCenter {
             // left it.
             if (!bRemovingPassword) {
                 if (!textBox_4th.Visible) {
-                    btn_OK.Enabled = ((textBox_1st.Text.Length >= 4) && ((textBox_2nd.Text.Length >= 4) && ((textBox_1st.Text.Length <= 12) && (textBox_2nd.Text.Length <= 12))));
+                    btn_OK.Enabled = textBox_1st.Text.Length >= 4 && textBox_2nd.Text.Length >= 4 && textBox_1st.Text.Length <= nMAX_PASSWORD_LENGTH && textBox_2nd.Text.Length <= nMAX_PASSWORD_LENGTH;
                     return;
                 }
-                btn_OK.Enabled = ((textBox_2nd.Text.Length >= 4) && ((textBox_3rd.Text.Length >= 4) && ((textBox_2nd.Text.Length <= 12) && (textBox_3rd.Text.Length <= 12))));
+                btn_OK.Enabled = textBox_2nd.Text.Length >= 4 && textBox_3rd.Text.Length >= 4 && textBox_2nd.Text.Length <= nMAX_PASSWORD_LENGTH && textBox_3rd.Text.Length <= nMAX_PASSWORD_LENGTH;
             }
         }
 

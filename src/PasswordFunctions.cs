@@ -82,13 +82,12 @@ namespace PasswordCenter
 
         public static bool SetHiddenPartPassHint2(string szPass, string szHint)
         {
-            bool bSet = true;
             IntPtr hWnd = (IntPtr)AlririoLib.eRyImport.FindWindow(null, "eRecovery Main");
             BaseFunction Func = new BaseFunction();
             // Password and hint are sent as one string, e.g. "abc" and "hi" become "abc_&E!_hi".
             string szInput = szPass + "_&E!_" + szHint;
             Func.SendMessageString((int)hWnd, (int)PasswordCenter.Messages.WM_ERECOVERY_MAIN_GUI_SET_PASSPRASE_INFO, szInput);
-            return bSet;
+            return true;
         }
         
 

@@ -81,7 +81,7 @@ namespace PasswordCenter
             // shares that object sees the new value.
             brandFn.OS_DPIValue = (int)g.DpiX;
 
-            b = CheckResolutionSupported((int)brandFn.OS_DPIValue);
+            b = CheckResolutionSupported(brandFn.OS_DPIValue);
             this.AutoScaleMode = ((b) ? AutoScaleMode.Dpi : AutoScaleMode.None);
 
             this.InitializeComponent();
@@ -101,7 +101,7 @@ namespace PasswordCenter
             g = this.CreateGraphics();
             brandFn.OS_DPIValue = (int)g.DpiX;
 
-            b = CheckResolutionSupported((int)brandFn.OS_DPIValue);
+            b = CheckResolutionSupported(brandFn.OS_DPIValue);
             this.AutoScaleMode = ((b) ? System.Windows.Forms.AutoScaleMode.Dpi : System.Windows.Forms.AutoScaleMode.None);
 
             this.InitializeComponent();
