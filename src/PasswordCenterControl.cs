@@ -153,7 +153,7 @@ namespace PasswordCenter {
             this.btn_RemovePassword.Name = "btn_RemovePassword";
             this.btn_RemovePassword.UseVisualStyleBackColor = true;
             this.btn_RemovePassword.Click += new System.EventHandler(this.btn_RemovePassword_Click);
-            this.btn_RemovePassword.SizeChanged += new System.EventHandler(this.btn_RemovePassword_SizeChanged);
+            this.btn_RemovePassword.SizeChanged += new System.EventHandler(this.btn_CreateChangePassword_SizeChanged);
             // 
             // lbl_Hint
             // 
@@ -586,14 +586,11 @@ namespace PasswordCenter {
         }
 
         /// <summary>
-        /// Both buttons keep the wider of the two widths: each handler sets both. Setting the
-        /// narrower one raises its own SizeChanged, which stops because the widths are then equal.
+        /// Shared by btn_CreateChangePassword and btn_RemovePassword: both keep the wider of the two
+        /// widths. Setting the narrower one raises SizeChanged again, which stops because the widths
+        /// are then equal.
         /// </summary>
         private void btn_CreateChangePassword_SizeChanged(object sender, System.EventArgs e) {
-            btn_CreateChangePassword.Width = btn_RemovePassword.Width = System.Math.Max(btn_CreateChangePassword.Width, btn_RemovePassword.Width);
-        }
-
-        private void btn_RemovePassword_SizeChanged(object sender, System.EventArgs e) {
             btn_CreateChangePassword.Width = btn_RemovePassword.Width = System.Math.Max(btn_CreateChangePassword.Width, btn_RemovePassword.Width);
         }
     }
